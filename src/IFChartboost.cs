@@ -1,0 +1,12 @@
+using UnityEngine;
+
+
+[AddComponentMenu("Scripts/Ads/IF Chartboost")]
+public class IfChartboost : MonoBehaviour
+{
+
+	void Awake()
+	{
+
+    }	
+}
