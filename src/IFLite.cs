@@ -1,5 +1,4 @@
 using UnityEngine;
-using Jacovone;
 
 [AddComponentMenu("Scripts/Ads/IF Lite")]
 public class IFLite : MonoBehaviour {

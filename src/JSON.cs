@@ -105,9 +105,9 @@ public class JSON : MonoBehaviour
 			}
 			else if (ch == ']' || ch == '}')
 			{
-				// buffer is never null, so this branch always runs and can store empty strings,
-				// which adds "" entries after nested closes.
-				if((hasName || buffer != null))
+				// Only a value that was read is stored: a quoted string (hasName, even when empty) or
+				// bare text in the buffer, so nothing is added after a nested object or array closes.
+				if((hasName || buffer != string.Empty))
 				{
 					if(inArray) arrStack.Add(buffer);
 					else
@@ -145,7 +145,7 @@ public class JSON : MonoBehaviour
 			else if (ch == ',')
 			{
 				//read out field
-				if((hasName || buffer != null))
+				if((hasName || buffer != string.Empty))
 				{
 					if(inArray) arrStack.Add(buffer);
 					else
@@ -166,7 +166,7 @@ public class JSON : MonoBehaviour
 		}
 
 		//if we have left over data then write it out
-		if((hasName || buffer != null))
+		if((hasName || buffer != string.Empty))
 		{
 			// Text left over at the end is flushed into whatever container is current.
 			if(inArray) arrStack.Add(buffer);

@@ -5,7 +5,7 @@ using System.Xml.Serialization;
 using System.Linq;
 using Blocksters.MathLib;
 using Blocksters.Terrain.chunk;
-using Notify;
+using static Notify;
 
 /// <summary>
 /// Scene singleton tracking timed crafting stations by position; restores their notifications when

@@ -52,9 +52,7 @@ public class Quest
         {
             currentStep = steps["#start"];
 
-            // This appears inverted against the loaded-quest branch below, which uses nojournal ==
-            // null.
-            if (questXml.nojournal != null)
+            if (questXml.nojournal == null)
                 saveProgress = true;
         }
         else

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Jacovone;
 
 [AddComponentMenu("Scripts/GUI/Stats/Stats Collector")]
 public class StatsCollector : MonoBehaviour {

@@ -1,7 +1,5 @@
 using UnityEngine;
-using Syravia.Utilites;
 using Syravia.BlockWorld;
-using Syravia.Terrain.chunk;
 
 public class TerrainNavigator: MonoBehaviour {
 	public delegate void BlockEnterDelegate(Block block);

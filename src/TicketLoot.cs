@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Syravia.BlockWorld;
-using Syravia.Terrain.chunk;
 
 public class TicketLoot : MonoBehaviour {
     

@@ -1,6 +1,5 @@
 using UnityEngine;
-using Jacovone;
-using Heyzap;
+using static Heyzap;
 
 
 [AddComponentMenu("Scripts/Item/Ticket/Ticket Tool")]

@@ -1,6 +1,5 @@
 using UnityEngine;
-using Jacovone;
-using Heyzap;
+using static Heyzap;
 
 
 [AddComponentMenu("Scripts/Ad/Watch Video")]

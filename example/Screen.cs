@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// What the renderer would show: prints each label on screen whose text is new since the last look.
+/// </summary>
+public class Screen
+{
+	Dictionary<UILabel, string> shown = new Dictionary<UILabel, string>();
+
+	public void Print()
+	{
+		foreach (UILabel label in Resources.FindObjectsOfTypeAll(typeof(UILabel)))
+		{
+			string text = label.enabled && label.gameObject.activeInHierarchy ? label.text : null;
+			string before;
+			shown.TryGetValue(label, out before);
+			if (text != before && !string.IsNullOrEmpty(text))
+				Console.WriteLine("[" + label.name + "] " + text);
+			shown[label] = text;
+		}
+	}
+}

@@ -1,0 +1,56 @@
+// Stand-in for NGUI (Tasharen's UI kit for Unity): buttons, the button message, the UI camera and NGUITools.
+using UnityEngine;
+
+public class UIButtonColor : MonoBehaviour { }
+
+public class UIButton : UIButtonColor
+{
+    public Color disabledColor = Color.grey;
+    bool isOn = true;
+
+    /// <summary>A disabled button takes no clicks (NGUI turns its collider off).</summary>
+    public bool isEnabled
+    {
+        get { return isOn; }
+        set { if (isOn != value) { isOn = value; UpdateColor(value, false); } }
+    }
+
+    /// <summary>Tints the button's widget: white when enabled, disabledColor when not.</summary>
+    public void UpdateColor(bool shouldBeEnabled, bool immediate)
+    {
+        UIWidget widget = GetComponentInChildren<UIWidget>();
+        if (widget != null) widget.color = shouldBeEnabled ? Color.white : disabledColor;
+    }
+}
+
+/// <summary>On a click, sends functionName to target (its own object when target is null).</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+    public GameObject target;
+    public string functionName;
+
+    void OnClick()
+    {
+        if (!enabled || string.IsNullOrEmpty(functionName)) return;
+        UIButton button = GetComponent<UIButton>();
+        if (button != null && !button.isEnabled) return;
+        (target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+    }
+}
+
+public class UICamera : MonoBehaviour
+{
+    /// <summary>The camera that saw the last UI event.</summary>
+    public static Camera currentCamera;
+}
+
+public static class NGUITools
+{
+    public static bool mute;
+
+    /// <summary>No audio here: logs the clip.</summary>
+    public static void PlaySound(AudioClip clip)
+    {
+        if (clip != null && !mute) Debug.Log("SOUND: " + clip.name);
+    }
+}
