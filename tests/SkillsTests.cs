@@ -74,6 +74,8 @@ public class SkillsTests : SceneTest
 			int points = stats.skillPoints;
 			Send(r.name + "LevelUp");
 			Assert.Equal(before + r.step, attr.baseMaxValue, 4);
+			// The value moves with the maximum, so the stat shows no false bonus.
+			Assert.Equal(attr.maxValue, attr.value, 4);
 			Assert.Equal(points - 1, stats.skillPoints);
 			Assert.Equal(attr.baseMaxValue, PlayerPrefs.GetFloat("Attribute: " + r.id));
 			Assert.False(PlayerPrefs.HasKey(r.legacy + ""));
