@@ -13,8 +13,8 @@ public static class Program
 	/// Input, one line each: "&lt;object&gt;[#n] &lt;message&gt; [argument]" sends a message (a click is
 	/// OnClick; #n picks the n-th active object of that name), "wait &lt;seconds&gt;" runs frames,
 	/// "release &lt;button&gt;" releases an input button, "walk &lt;x&gt; &lt;z&gt; &lt;seconds&gt;" walks the
-	/// player, "pause" and "resume" pause and resume the app, "skip" makes the viewer skip the next
-	/// rewarded video. Lines starting with '#' are comments.
+	/// player, "pause" and "resume" pause and resume the app, "skip" makes the viewer skip
+	/// rewarded videos from then on. Lines starting with '#' are comments.
 	/// </summary>
 	public static void Main(string[] args)
 	{

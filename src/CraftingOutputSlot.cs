@@ -9,7 +9,7 @@ public class CraftingOutputSlot : MonoBehaviour {
 	
 	/// <summary>
 	/// Reads the end time of the craft at location from the world data, saved as a DateTime under
-	/// "<station name> <location>". A craft still running registers a message due when it ends
+	/// "&lt;station name&gt; &lt;location&gt;". A craft still running registers a message due when it ends
 	/// through add; an ended or missing one is dropped through remove.
 	/// </summary>
 	protected void RestoreNotification(Vector3i location, Action<Vector3i, Notify.DelayedMessage> add, Action<Vector3i> remove)

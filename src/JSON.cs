@@ -106,8 +106,9 @@ public class JSON : MonoBehaviour
 			else if (ch == ']' || ch == '}')
 			{
 				// Only a value that was read is stored: a quoted string (hasName, even when empty) or
-				// bare text in the buffer, so nothing is added after a nested object or array closes.
-				if((hasName || buffer != string.Empty))
+				// bare text other than white space, so nothing is added after a nested object or array
+				// closes.
+				if((hasName || !string.IsNullOrWhiteSpace(buffer)))
 				{
 					if(inArray) arrStack.Add(buffer);
 					else
@@ -145,7 +146,7 @@ public class JSON : MonoBehaviour
 			else if (ch == ',')
 			{
 				//read out field
-				if((hasName || buffer != string.Empty))
+				if((hasName || !string.IsNullOrWhiteSpace(buffer)))
 				{
 					if(inArray) arrStack.Add(buffer);
 					else
@@ -166,7 +167,7 @@ public class JSON : MonoBehaviour
 		}
 
 		//if we have left over data then write it out
-		if((hasName || buffer != string.Empty))
+		if((hasName || !string.IsNullOrWhiteSpace(buffer)))
 		{
 			// Text left over at the end is flushed into whatever container is current.
 			if(inArray) arrStack.Add(buffer);

@@ -2,13 +2,14 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Shows short notifications in its label, and delayed messages once they are due. The label sits
-/// on an object of its own (a child), since it is hidden by deactivating that object.
+/// Shows short notifications in its label, and the delayed messages of the timed stations in
+/// MasterDatabase once they are due. The label sits on an object of its own (a child), since it is
+/// hidden by deactivating that object.
 /// </summary>
 public class Notify : MonoBehaviour {
 	
 	/// <summary>
-	/// A message shown once Time.time reaches time; it is pending from the moment it is built.
+	/// A message shown once Time.time reaches time, while a station holds it.
 	/// </summary>
 	public class DelayedMessage
 	{
@@ -19,17 +20,16 @@ public class Notify : MonoBehaviour {
 		{
 			this.text = text;
 			this.time = time;
-			pending.Add(this);
 		}
 	}
 	
 	static Notify instance = null;
-	static List<DelayedMessage> pending = new List<DelayedMessage>();
 	
 	public UILabel label;
 	public float delayedSeconds = 3f;
 	
 	float hideTime;
+	HashSet<DelayedMessage> shown = new HashSet<DelayedMessage>();
 	
 	void Awake ()
 	{
@@ -59,13 +59,12 @@ public class Notify : MonoBehaviour {
 	
 	void Update ()
 	{
-		for (int i = 0; i < pending.Count; i++)
+		foreach (var table in new[] { MasterDatabase.furnaceLocation, MasterDatabase.cauldronLocation, MasterDatabase.anvilLocation })
 		{
-			var msg = pending[i];
-			if (Time.time >= msg.time)
+			foreach (var msg in table.Values)
 			{
-				pending.RemoveAt(i--);
-				Notification(msg.text, Color.white, delayedSeconds);
+				if (Time.time >= msg.time && shown.Add(msg))
+					Notification(msg.text, Color.white, delayedSeconds);
 			}
 		}
 		

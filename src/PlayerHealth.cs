@@ -16,12 +16,12 @@ public class PlayerHealth : MonoBehaviour {
 	
 	public void PlayDamageSound (int i)
 	{
-		if (NGUITools.mute || i < 0 || i >= damageSounds.Length) return;
+		if (i < 0 || i >= damageSounds.Length) return;
 		NGUITools.PlaySound(damageSounds[i]);
 	}
 	
 	/// <summary>
-	/// Raises the base maximum; the current value is left as it is.
+	/// Raises the base maximum, and the current value with it.
 	/// </summary>
 	public void HealthLevelUp (int n)
 	{

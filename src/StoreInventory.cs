@@ -9,8 +9,6 @@ public class StoreInventory : MonoBehaviour {
 	public List<InvGameItem> storeItems = new List<InvGameItem>();
 	public UILabel itemsLabel;
 	
-	List<InvGameItem> items;
-	
 	/// <summary>
 	/// n of the store items in random order.
 	/// </summary>
@@ -28,7 +26,6 @@ public class StoreInventory : MonoBehaviour {
 	/// </summary>
 	public void SetStoreItems (List<InvGameItem> items)
 	{
-		this.items = items;
 		var names = new List<string>();
 		foreach (var item in items)
 			names.Add(item.itemName);

@@ -8,10 +8,6 @@ public class Vector3i
     public int Y;
     public int Z;
 
-    public Vector3i()
-    {
-    }
-
     public Vector3i(int x, int y, int z)
     {
         X = x;

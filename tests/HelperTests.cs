@@ -160,7 +160,7 @@ public class HelperTests
 	[Fact]
 	public void ParseJSONStoresNothingAfterNestedClose()
 	{
-		var list = (ArrayList) JSON.ParseJSON("{\"list\":[{\"a\":\"1\"},{\"b\":\"2\"}]}")["list"];
+		var list = (ArrayList) JSON.ParseJSON("{\"list\": [\n {\"a\":\"1\"},\n {\"b\":\"2\"}\n ]\n}")["list"];
 		Assert.Equal(2, list.Count);
 		Assert.Equal("2", ((Hashtable) list[1])["b"]);
 		var json = JSON.ParseJSON("{\"s\":\"x\",\"o\":{\"k\":\"v\"}}");

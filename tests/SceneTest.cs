@@ -75,9 +75,8 @@ public abstract class SceneTest : IDisposable
 		Inventory.allowInput = true;
 		HZIncentivizedAd.viewerSkips = false;
 		Heyzap.displayAds = false;
-		// Statics a scene load leaves as they are: the atlases gathered once, pending delayed messages.
+		// The atlases are gathered once, and a scene load leaves them as they are.
 		typeof(QuestManager).GetField("atlasDatabase", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-		((System.Collections.IList) typeof(Notify).GetField("pending", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
 		// Heyzap.Start subscribes its own handlers to its static events on every start.
 		foreach (var type in typeof(Heyzap).GetNestedTypes())
 			foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))

@@ -64,7 +64,9 @@ public class StationTests : SceneTest
 		Assert.Empty(MasterDatabase.anvilLocation);
 		Assert.Equal("", Saved(Data().anvil));
 		Assert.Equal("(4, 0, 2)", Saved(Data().furnace));
+		// A replaced or removed station's message is not shown.
 		Wait(0.05f);
+		Assert.Equal(0, Count("NOTIFY: Old") + Count("NOTIFY: Repaired"));
 	}
 
 	[Fact]
