@@ -92,7 +92,7 @@ public class Scene
 		foreach (var item in new[] { "Torch", "Diamond", "Bread", "Ticket" })
 			database.items.Add(new InvBaseItem { name = item, itemName = item, iconAtlas = atlas, iconName = item });
 
-		// The player
+		// The player, holding a ticket
 		player = Obj("Player");
 		player.tag = "Player";
 		player.transform.position = new Vector3(0.5f, 1, 0.5f);
@@ -105,6 +105,7 @@ public class Scene
 		var experience = player.AddComponent<Experience>();
 		motor = player.AddComponent<CharacterMotor>();
 		collector = player.AddComponent<InventoryCollector>();
+		collector.items.Add(new InvGameItem(database.items[3]) { count = 1 });
 		var equipment = player.AddComponent<InvEquipment>();
 		navigator = player.AddComponent<TerrainNavigator>();
 		navigator.terrain = terrain;

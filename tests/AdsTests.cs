@@ -72,7 +72,7 @@ public class AdsTests : SceneTest
 		var tool = Find("TicketTool");
 		var button = scene.ticketTool.useButton;
 		Assert.True(button.activeSelf);
-		scene.collector.Collect("Ticket", 0, 2);
+		scene.collector.Collect("Ticket", 0, 1);
 		tool.SendMessage("UseButton");
 		Assert.Equal(1, scene.collector.items[0].count);
 		Assert.Equal(1, Count("FLURRY: Ticket Used"));

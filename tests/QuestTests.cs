@@ -152,7 +152,8 @@ public class QuestTests : SceneTest
 		Menu(0);
 		Click("Option1");
 		Assert.NotNull(scene.master.furnaceOutput.recipeManager.search("Iron Sword", true));
-		Assert.Equal(1, scene.collector.items.Single(i => i != null).count);
+		// The reward's ticket stacks on the one the player starts with.
+		Assert.Equal(2, scene.collector.items.Single(i => i != null).count);
 		Assert.Equal(1, completed);
 		Assert.Empty(Q.activeQuests);
 		Assert.Equal("", Q.questCount.text);
