@@ -28,7 +28,6 @@ namespace UnityEngine
         internal bool done, endOfFrame;
         internal int frame;          // first frame it may resume in
         internal double until = -1;  // Time.time it waits for (WaitForSeconds)
-        internal List<Coroutine> waiters = new List<Coroutine>();
         internal Coroutine() { }
     }
 
@@ -128,21 +127,11 @@ namespace UnityEngine
             bool more;
             try { more = co.routine.MoveNext(); }
             catch (Exception e) { Debug.Exception(e); more = false; }
-            if (!more)
-            {
-                co.done = true;
-                foreach (var w in co.waiters) Step(w);
-                return;
-            }
+            if (!more) { co.done = true; return; }
             object yielded = co.routine.Current;
             co.endOfFrame = yielded is WaitForEndOfFrame;
             co.frame = co.endOfFrame && inFrame && !inEndOfFrame ? frame : frame + 1;
             co.until = yielded is WaitForSeconds w2 ? now + w2.seconds : -1;
-            if (yielded is Coroutine other && !other.done)
-            {
-                other.waiters.Add(co);
-                co.frame = int.MaxValue;
-            }
         }
 
         static void StopCoroutines(GameObject go)

@@ -67,7 +67,6 @@ namespace UnityEngine
         public static bool isDebugBuild { get { return true; } }
 
         public static void Log(object message) { Write(LogType.Log, "", message, ""); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Write(LogType.Warning, "Warning: ", message, ""); }
         public static void LogError(object message) { Write(LogType.Error, "Error: ", message, ""); }
         public static void LogError(object message, Object context) { LogError(message); }
@@ -178,7 +177,6 @@ namespace UnityEngine
 
     public sealed class AudioClip : Object
     {
-        public AudioClip() { }
         public AudioClip(string name) { this.name = name; }
     }
 
