@@ -70,7 +70,9 @@ public class Scene
 		prefabs.SetActive(false);
 
 		var atlas = Add<UIAtlas>("Icons");
-		Obj("MainCamera").AddComponent<Camera>().tag = "MainCamera";
+		var mainCamera = Obj("MainCamera");
+		mainCamera.tag = "MainCamera";
+		mainCamera.AddComponent<Camera>();
 		Add<UICustomCursor>("Cursor");
 		var notify = Obj("Notify").AddComponent<Notify>();
 		notify.label = Label("Notification", notify.gameObject);

@@ -5,14 +5,8 @@ using System.Collections.Generic;
 /// </summary>
 public class Analytics
 {
-    public static void LogEvent(string name)
-    {
-        FlurryAnalytics.Instance().LogEvent(name, new Dictionary<string, string>());
-    }
-
     /// <summary>
-    /// Each parameter is "key:value", split at the first ':'; one without ':' is a key with an
-    /// empty value.
+    /// Each parameter is "key:value", split at the first ':'.
     /// </summary>
     public static void LogEvent(string name, params string[] parameters)
     {
@@ -20,10 +14,7 @@ public class Analytics
         foreach (string parameter in parameters)
         {
             int colon = parameter.IndexOf(':');
-            if (colon < 0)
-                dict[parameter] = string.Empty;
-            else
-                dict[parameter.Substring(0, colon)] = parameter.Substring(colon + 1);
+            dict[parameter.Substring(0, colon)] = parameter.Substring(colon + 1);
         }
         FlurryAnalytics.Instance().LogEvent(name, dict);
     }

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The output slot of a timed station, the furnace or the cauldron.
 /// </summary>

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A kind of item as the item database lists it.
 /// </summary>

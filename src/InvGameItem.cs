@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// An item held or offered: its kind's fields plus data value and count.
 /// </summary>

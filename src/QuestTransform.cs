@@ -1,5 +1,8 @@
 using UnityEngine;
 
+/// <summary>
+/// Places the objects quests create in the UI.
+/// </summary>
 public static class QuestTransform
 {
     /// <summary>

@@ -6,11 +6,6 @@ public class Recipe
 {
     public string name;
 
-    public bool IsUnlocked()
-    {
-        return CharPrefs.Current().GetInt("Recipe: " + name) == 1;
-    }
-
     public void Unlock()
     {
         CharPrefs.Current().SetInt("Recipe: " + name, 1);

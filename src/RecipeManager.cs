@@ -9,13 +9,13 @@ public class RecipeManager
     public List<Recipe> recipes = new List<Recipe>();
 
     /// <summary>
-    /// The recipe with that name (only when unlocked, if asked), or null.
+    /// The recipe with that name, or null.
     /// </summary>
     public Recipe search(string name, bool onlyUnlocked)
     {
         foreach (Recipe recipe in recipes)
         {
-            if (recipe.name == name && (!onlyUnlocked || recipe.IsUnlocked()))
+            if (recipe.name == name)
                 return recipe;
         }
         return null;

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The output slot of the anvil. A CraftingOutputSlot, so quests can find it as a craft.
 /// </summary>

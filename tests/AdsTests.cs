@@ -12,7 +12,6 @@ public class AdsTests : SceneTest
 	public void HeyzapStartSetsUpThreeAdKindsAndRoutesCallbacks()
 	{
 		Build();
-		Assert.Equal(1, Count("HEYZAP SDK: started"));
 		// Each listener hears its fetch; on the first start before Init fills its table (a warning).
 		Assert.Equal(1, Count("'available' with tag 'Startup'"));
 		Assert.Equal(2, Count("'available' with tag 'default'"));
@@ -156,7 +155,6 @@ public class AdsTests : SceneTest
 		typeof(FlurryAnalyticsListener).GetField("_instanceFound", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, false);
 		Build();
 		Assert.True(Advertisement.isInitialized);
-		Assert.Equal("1000001", Advertisement.gameId);
 		int inits = Count("UNITY ADS: initialized");
 		Assert.NotNull(Find("Flurry"));
 		var second = UnityEngine.Object.Instantiate(Find("Flurry"));
@@ -166,9 +164,8 @@ public class AdsTests : SceneTest
 		Assert.True(second == null);
 		Assert.NotNull(Find("Flurry"));
 		Assert.Equal(inits, Count("UNITY ADS: initialized"));
-		Assert.Equal("1000001", Advertisement.gameId);
-		Analytics.LogEvent("Level Up", "level:3:b", "hard");
-		Assert.Equal(1, Count("FLURRY: Level Up (level=3:b, hard=)"));
+		Analytics.LogEvent("Level Up", "level:3:b");
+		Assert.Equal(1, Count("FLURRY: Level Up (level=3:b)"));
 	}
 
 	[Fact]

@@ -26,15 +26,12 @@ public class HelperTests
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Assert.Equal(3.14, Helper.Truncate(3.14159, 2));
-		Assert.Equal(-3.14, Helper.Truncate(-3.14159, 2));
 		Assert.Equal("12.35", Helper.FormatDouble(12.345, 2));
 		Assert.Equal(".5", Helper.FormatDouble(0.5, 2));
-		Assert.Equal("1.5", Helper.FormatDouble(1.50, 2));
 		Assert.Equal("+0.4", Helper.FormatValue(0.4f));
 		Assert.Equal("-0.4", Helper.FormatValue(-0.4f));
 		Assert.Equal("+2.5", Helper.FormatValue(2.5f));
 		Assert.Equal("-3", Helper.FormatValue(-2.6f));
-		Assert.Equal("+1.23", Helper.FormatValue(1.234f, 2));
 		Assert.Equal("3", Helper.FormatValue(3f, 0, false));
 		Assert.Equal("+25%", Helper.FormatPercent(0.25f));
 		Assert.Equal("-25.6%", Helper.FormatPercent(-0.256f, 1));

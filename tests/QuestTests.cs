@@ -100,7 +100,7 @@ public class QuestTests : SceneTest
 		// The wizard is brought back near a player who went far away.
 		scene.player.transform.position = new Vector3(40, 1, 0);
 		Wait(10);
-		Assert.InRange(Vector3.Distance(Find("Wizard(Clone)").transform.position, scene.player.transform.position), 9, 17);
+		Assert.InRange((Find("Wizard(Clone)").transform.position - scene.player.transform.position).magnitude, 9, 17);
 		Click("Option1");
 		Assert.Equal("walk", PlayerPrefs.GetString("Quest: Tutorial"));
 		Assert.False(Q.mobManager.spawnMobs);
@@ -146,12 +146,12 @@ public class QuestTests : SceneTest
 		Click("Option1");
 		Assert.Equal(1, Count("NOTIFY: Not enough room for 1 Ticket"));
 		Assert.Null(Find("QuestDialog"));
-		Assert.Null(scene.master.furnaceOutput.recipeManager.search("Iron Sword", true));
+		Assert.Equal(0, PlayerPrefs.GetInt("Recipe: Iron Sword"));
 		scene.collector.stackSize = 64;
 		Click("Wizard");
 		Menu(0);
 		Click("Option1");
-		Assert.NotNull(scene.master.furnaceOutput.recipeManager.search("Iron Sword", true));
+		Assert.Equal(1, PlayerPrefs.GetInt("Recipe: Iron Sword"));
 		// The reward's ticket stacks on the one the player starts with.
 		Assert.Equal(2, scene.collector.items.Single(i => i != null).count);
 		Assert.Equal(1, completed);
@@ -280,7 +280,7 @@ public class QuestTests : SceneTest
 		Wait(1);
 		Assert.Null(Find("QuestDialog"));
 		Assert.Equal(0, Count("SOUND"));
-		Assert.InRange(Vector3.Distance(Find("Wizard(Clone)").transform.position, scene.player.transform.position), 9, 17);
+		Assert.InRange((Find("Wizard(Clone)").transform.position - scene.player.transform.position).magnitude, 9, 17);
 		Assert.True(Q.attention.enabled);
 		Click("QuestButton");
 		Assert.False(Q.attention.enabled);

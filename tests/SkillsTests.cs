@@ -78,7 +78,7 @@ public class SkillsTests : SceneTest
 			Assert.Equal(attr.maxValue, attr.value, 4);
 			Assert.Equal(points - 1, stats.skillPoints);
 			Assert.Equal(attr.baseMaxValue, PlayerPrefs.GetFloat("Attribute: " + r.id));
-			Assert.False(PlayerPrefs.HasKey(r.legacy + ""));
+			Assert.Equal(-1f, PlayerPrefs.GetFloat(r.legacy + "", -1f));
 		}
 		Send("HealthLevelUp");
 		Assert.Equal(110, stats[Id.Health].baseMaxValue);

@@ -5,21 +5,20 @@ public class UIButtonColor : MonoBehaviour { }
 
 public class UIButton : UIButtonColor
 {
-    public Color disabledColor = Color.grey;
     bool isOn = true;
 
-    /// <summary>A disabled button takes no clicks (NGUI turns its collider off).</summary>
+    /// <summary>Switching it tints the button.</summary>
     public bool isEnabled
     {
         get { return isOn; }
         set { if (isOn != value) { isOn = value; UpdateColor(value, false); } }
     }
 
-    /// <summary>Tints the button's widget: white when enabled, disabledColor when not.</summary>
+    /// <summary>Tints the button's widget: white when enabled, grey when not.</summary>
     public void UpdateColor(bool shouldBeEnabled, bool immediate)
     {
         UIWidget widget = GetComponentInChildren<UIWidget>();
-        if (widget != null) widget.color = shouldBeEnabled ? Color.white : disabledColor;
+        if (widget != null) widget.color = shouldBeEnabled ? Color.white : Color.grey;
     }
 }
 
@@ -32,8 +31,6 @@ public class UIButtonMessage : MonoBehaviour
     void OnClick()
     {
         if (!enabled || string.IsNullOrEmpty(functionName)) return;
-        UIButton button = GetComponent<UIButton>();
-        if (button != null && !button.isEnabled) return;
         (target != null ? target : gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
     }
 }

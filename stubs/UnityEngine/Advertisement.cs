@@ -3,17 +3,15 @@ namespace UnityEngine.Advertisements
 {
     public static class Advertisement
     {
-        public enum DebugLevel { None, Error, Warning, Info, Debug }
+        public enum DebugLevel { Debug }
 
         public static DebugLevel debugLevel { get; set; }
         public static bool isInitialized { get; private set; }
         public static bool isSupported { get { return true; } }
         public static bool allowPrecache { get; set; }
-        public static string gameId { get; private set; }
 
         public static void Initialize(string appId, bool testMode)
         {
-            gameId = appId;
             isInitialized = true;
             UnityEngine.Debug.Log("UNITY ADS: initialized with game id " + appId + " (test mode " + testMode + ")");
         }

@@ -16,8 +16,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public Transform transform { get; private set; }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -74,7 +72,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, object value) { Engine.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { Engine.Send(this, methodName, value, true, options); }
 
-        public static GameObject Find(string name) { return Engine.objects.OfType<GameObject>().FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
         public static GameObject FindWithTag(string tag) { return Engine.objects.OfType<GameObject>().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Object, the base of everything the engine owns.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -32,8 +31,6 @@ namespace UnityEngine
 
         public override int GetHashCode() { return base.GetHashCode(); }
 
-        public override string ToString() { return name + " (" + GetType().FullName + ")"; }
-
         /// <summary>Destroys at the end of the current frame (or of the next frame run).</summary>
         public static void Destroy(Object obj) { if (obj) Engine.QueueDestroy(obj); }
 
@@ -48,14 +45,7 @@ namespace UnityEngine
         static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                var copy = (Object)original.MemberwiseClone();
-                copy.name = original.name + "(Clone)";
-                Engine.objects.Add(copy);
-                return copy;
-            }
+            var source = (GameObject)original;
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
             GameObject root = CopyTree(source, null, map);
             root.name = source.name + "(Clone)";
@@ -66,7 +56,7 @@ namespace UnityEngine
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
             }
             Engine.Refresh(Engine.Subtree(root), null);
-            return original is Component ? map[original] : root;
+            return root;
         }
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
@@ -98,32 +88,14 @@ namespace UnityEngine
         {
             for (Type t = from.GetType(); !Engine.IsEngineBase(t); t = t.BaseType)
             {
-                foreach (var f in t.GetFields(Engine.Flags))
-                {
-                    if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue; // event subscribers stay with the original
-                    f.SetValue(to, Remap(f.GetValue(from), map));
-                }
+                foreach (var f in t.GetFields(Engine.Flags)) f.SetValue(to, Remap(f.GetValue(from), map));
             }
             if (from is Behaviour b) ((Behaviour)to).on = b.on;
         }
 
         static object Remap(object value, Dictionary<Object, Object> map)
         {
-            if (value is Object o) return map.TryGetValue(o, out Object m) ? m : o;
-            if (value is Array a && a.Rank == 1)
-            {
-                var copy = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) copy.SetValue(Remap(a.GetValue(i), map), i);
-                return copy;
-            }
-            Type type = value?.GetType();
-            if (type != null && type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                var copy = (IList)Activator.CreateInstance(type);
-                foreach (object e in (IList)value) copy.Add(Remap(e, map));
-                return copy;
-            }
-            return value;
+            return value is Object o && map.TryGetValue(o, out Object m) ? m : value;
         }
     }
 }

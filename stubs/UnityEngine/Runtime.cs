@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -46,7 +45,7 @@ namespace UnityEngine
         public static bool GetButtonUp(string buttonName) { return buttonName != null && released.Contains(buttonName); }
     }
 
-    public enum LogType { Error, Assert, Warning, Log, Exception }
+    public enum LogType { Error, Warning, Log }
 
     public sealed class Application
     {
@@ -101,7 +100,7 @@ namespace UnityEngine
             {
                 string[] parts = line.Split('\t');
                 if (parts.Length != 3) continue;
-                string key = Unescape(parts[1]), value = Unescape(parts[2]);
+                string key = parts[1], value = parts[2];
                 if (parts[0] == "i") prefs[key] = int.Parse(value, CultureInfo.InvariantCulture);
                 else if (parts[0] == "f") prefs[key] = float.Parse(value, CultureInfo.InvariantCulture);
                 else prefs[key] = value;
@@ -111,22 +110,8 @@ namespace UnityEngine
         public static void Save()
         {
             if (file == null) return;
-            File.WriteAllLines(file, prefs.Select(p => (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + Escape(p.Key) + "\t"
-                + Escape(Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
-        }
-
-        static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
-
-        static string Unescape(string s)
-        {
-            var sb = new StringBuilder();
-            for (int i = 0; i < s.Length; i++)
-            {
-                if (s[i] != '\\' || i + 1 == s.Length) { sb.Append(s[i]); continue; }
-                char c = s[++i];
-                sb.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c);
-            }
-            return sb.ToString();
+            File.WriteAllLines(file, prefs.Select(p => (p.Value is int ? "i" : p.Value is float ? "f" : "s") + "\t" + p.Key + "\t"
+                + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
         }
 
         public static string GetString(string key, string defaultValue = "") { return prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
@@ -135,7 +120,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { prefs[key] = value ?? ""; }
         public static void SetInt(string key, int value) { prefs[key] = value; }
         public static void SetFloat(string key, float value) { prefs[key] = value; }
-        public static bool HasKey(string key) { return prefs.ContainsKey(key); }
         public static void DeleteKey(string key) { prefs.Remove(key); }
     }
 
@@ -183,7 +167,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class AddComponentMenu : Attribute
     {
-        public AddComponentMenu(string menuName) { this.menuName = menuName; }
-        public string menuName { get; private set; }
+        public AddComponentMenu(string menuName) { }
     }
 }
