@@ -167,7 +167,7 @@ public class Scene
 		quests.maxCustomExp = 200;
 		quests.invalidCustomRewardItems = new[] { "Diamond" };
 
-		// The HUD: quest count, the journal button and its attention marker, the ticket button
+		// The HUD: quest count, the journal button and its attention marker, the ticket button, an item
 		quests.questCount = Label("QuestCount", hud);
 		var questButton = Obj("QuestButton", hud);
 		questButton.AddComponent<UIButton>();
@@ -177,6 +177,12 @@ public class Scene
 		quests.attention = Add<Attention>("QuestAlert", hud);
 		quests.attention.enabled = false;
 		var ticketButton = Obj("TicketButton", hud, false);
+		var itemDisplay = Add<QuestItemDisplay>("ItemDisplay", hud);
+		itemDisplay.icon = Add<UISprite>("ItemDisplayIcon", itemDisplay.gameObject);
+		itemDisplay.count = Label("ItemDisplayCount", itemDisplay.gameObject);
+		itemDisplay.color = Color.white;
+		itemDisplay.item = new InvGameItem(database.items[2]) { count = 3 };
+		itemDisplay.info = description;
 
 		// The journal
 		quests.questList = journal.AddComponent<UIQuestsStorage>();

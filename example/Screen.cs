@@ -3,11 +3,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// What the renderer would show: prints each label on screen whose text is new since the last look.
+/// What the renderer would show: prints each label on screen whose text is new since the last look,
+/// and each attention marker that turned on or off.
 /// </summary>
 public class Screen
 {
 	Dictionary<UILabel, string> shown = new Dictionary<UILabel, string>();
+	Dictionary<Attention, bool> alerts = new Dictionary<Attention, bool>();
 
 	public void Print()
 	{
@@ -19,6 +21,15 @@ public class Screen
 			if (text != before && !string.IsNullOrEmpty(text))
 				Console.WriteLine("[" + label.name + "] " + text);
 			shown[label] = text;
+		}
+		foreach (Attention attention in Resources.FindObjectsOfTypeAll(typeof(Attention)))
+		{
+			bool on = attention.enabled && attention.gameObject.activeInHierarchy;
+			bool before;
+			alerts.TryGetValue(attention, out before);
+			if (on != before)
+				Console.WriteLine("[" + attention.name + "] " + (on ? "on" : "off"));
+			alerts[attention] = on;
 		}
 	}
 }

@@ -14,8 +14,9 @@ public class Quest
 
     protected Dictionary<string, QuestStep> steps = new Dictionary<string, QuestStep>();
 
-    public Quest(QuestXml questXml)
+    public Quest(QuestXml questXml, bool custom = false)
     {
+        this.custom = custom;
         Debug.Log("QUEST: Loading " + questXml.title);
         QuestManager manager = QuestManager.instance;
 

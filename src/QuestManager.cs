@@ -103,9 +103,9 @@ public class QuestManager : MonoBehaviour {
 	/// <summary>
 	/// A repeated title replaces the title entry, but the earlier quest stays in its NPC list.
 	/// </summary>
-	public Quest AddQuest(QuestXml questXml)
+	public Quest AddQuest(QuestXml questXml, bool custom = false)
 	{
-		var quest = new Quest (questXml);
+		var quest = new Quest (questXml, custom);
 		
 		if (!questsNPC.ContainsKey(questXml.npc))
 		{
@@ -145,7 +145,7 @@ public class QuestManager : MonoBehaviour {
 			{
 				using (StreamReader reader = new StreamReader(fileName))
 				{
-					AddQuest(serial.Deserialize (reader) as QuestXml).custom = true;
+					AddQuest(serial.Deserialize (reader) as QuestXml, true);
 				}
 			}
 			catch (System.Exception e)

@@ -237,10 +237,11 @@ public class QuestTests : SceneTest
 		Click("Option1");
 		Assert.Equal(500, scene.player.GetComponent<Experience>().exp);
 		Assert.Equal(5, DiamondManager.value);
-		// On a custom quest exp is capped at maxCustomExp and items in invalidCustomRewardItems are dropped.
-		QuestReward.Create(new QuestXml.Reward { exp = 500 }, Get("Custom")).Activate();
+		// On a user quest exp is capped at maxCustomExp and items in invalidCustomRewardItems are dropped.
+		Show("Custom");
+		Click("Option1");
 		Assert.Equal(700, scene.player.GetComponent<Experience>().exp);
-		Assert.Null(QuestReward.Create(new QuestXml.Reward { item = "Diamond", count = 5 }, Get("Custom")));
+		Assert.Equal(5, DiamondManager.value);
 		Show("Hub");
 		Click("Option1");
 		Assert.Equal("n", Text("QuestText"));
@@ -303,19 +304,15 @@ public class QuestTests : SceneTest
 	public void ItemDisplayShowsIconCountAndDescription()
 	{
 		Done();
-		var display = new GameObject("Item").AddComponent<QuestItemDisplay>();
-		display.icon = display.gameObject.AddComponent<UISprite>();
-		display.count = display.gameObject.AddComponent<UILabel>();
-		display.info = Q.itemDesc;
-		display.item = InvDatabase.CreateItem("Torch", 0, 3);
+		var display = Find("ItemDisplay").GetComponent<QuestItemDisplay>();
 		display.Activate();
-		Assert.Equal("Torch", display.icon.spriteName);
+		Assert.Equal("Bread", display.icon.spriteName);
 		Assert.Equal("x 3", display.count.text);
 		display.item.count = 0;
 		display.Activate();
 		Assert.Equal("", display.count.text);
 		display.SendMessage("OnItemClick");
-		Assert.Equal("Torch", Text("ItemName"));
+		Assert.Equal("Bread", Text("ItemName"));
 	}
 
 	[Fact]
