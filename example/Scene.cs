@@ -77,17 +77,20 @@ public class Scene
 		var notify = Obj("Notify").AddComponent<Notify>();
 		notify.label = Label("Notification", notify.gameObject);
 
-		// The world: a strip of acid east of the spawn, and two timed crafts saved in it.
+		// The world: a strip of acid east of the spawn, and the timed crafts saved in it (one ended).
 		terrain = Add<TerrainLoader>("Terrain");
 		terrain.world = new World();
 		for (int x = 3; x <= 5; x++)
 			terrain.world[x, 1, 0] = new Block(BlockTypes.Acid);
 		var saved = new MasterDatabase.WorldData();
 		saved.furnace = new List<Vector3i> { new Vector3i(4, 0, 2) };
-		saved.anvil = new List<Vector3i> { new Vector3i(6, 0, 2) };
+		saved.cauldron = new List<Vector3i> { new Vector3i(2, 0, 4) };
+		saved.anvil = new List<Vector3i> { new Vector3i(6, 0, 2), new Vector3i(8, 0, 2) };
 		terrain.world.SetData("Timed Crafting", saved);
 		terrain.world.SetData("Furnace (4, 0, 2)", DateTime.Now.AddSeconds(30));
+		terrain.world.SetData("Cauldron (2, 0, 4)", DateTime.Now.AddSeconds(20));
 		terrain.world.SetData("Anvil (6, 0, 2)", DateTime.Now.AddMinutes(-1));
+		terrain.world.SetData("Anvil (8, 0, 2)", DateTime.Now.AddSeconds(40));
 
 		// Items
 		var database = Add<InvDatabase>("ItemDatabase");
@@ -241,6 +244,7 @@ public class Scene
 		stats.health = health;
 		stats.attributes = attributes;
 		stats.experience = experience;
+		experience.stats = stats;
 		stats.time = Add<DayTimeManager>("DayTime");
 		stats.equipment = equipment;
 		stats.talents = Add<TalentRoot>("Talents");

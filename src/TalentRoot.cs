@@ -15,6 +15,11 @@ public class TalentRoot : MonoBehaviour {
 	public CharacterAttributeList attributes;
 	public List<Talent> talents;
 	
+	void Start()
+	{
+		Refresh();
+	}
+	
 	/// <summary>
 	/// Clears every attribute's bonus, then adds each talent's bonus to its attribute.
 	/// </summary>

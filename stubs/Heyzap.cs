@@ -30,7 +30,7 @@ internal sealed class HZAdUnit
 
     internal bool IsAvailable(string tag) { return fetched.Contains(tag); }
 
-    /// <summary>A fetched tag plays once ("show", the result when incentivized, "hide"); any other fails.</summary>
+    /// <summary>A fetched tag plays ("show", the result when incentivized, "hide") and is fetched again; any other fails.</summary>
     internal void Show(string tag)
     {
         Debug.Log("HEYZAP SDK: show " + tag);
@@ -38,6 +38,7 @@ internal sealed class HZAdUnit
         Tell("show", tag);
         if (incentivized) Tell(HZIncentivizedAd.viewerSkips ? "incentivized_result_incomplete" : "incentivized_result_complete", tag);
         Tell("hide", tag);
+        Fetch(tag);
     }
 }
 

@@ -76,22 +76,21 @@ public class AdsTests : SceneTest
 		Assert.Equal(1, scene.collector.items[0].count);
 		Assert.Equal(1, Count("FLURRY: Ticket Used"));
 		Assert.Equal(6, DiamondManager.value);
-		// The one fetched video is used up: the ticket still goes, no video shows.
+		// A shown video is fetched again, so each ticket plays one.
 		tool.SendMessage("UseButton");
 		Assert.Null(scene.collector.items[0]);
-		Assert.Equal(1, Count("HEYZAP SDK: show default"));
-		Heyzap.Incentivized.Fetch();
+		Assert.Equal(2, Count("HEYZAP SDK: show default"));
+		Assert.Equal(12, DiamondManager.value);
 		HZIncentivizedAd.viewerSkips = true;
 		scene.collector.Collect("Ticket", 0, 1);
 		tool.SendMessage("UseButton");
 		Assert.Equal(1, Count("FLURRY: Canceled Rewarded Video Offer"));
-		Assert.Equal(6, DiamondManager.value);
+		Assert.Equal(12, DiamondManager.value);
 		scene.ticketTool.enabled = false;
 		Assert.False(button.activeSelf);
 		HZIncentivizedAd.viewerSkips = false;
-		Heyzap.Incentivized.Fetch();
 		Heyzap.Incentivized.Show();
-		Assert.Equal(6, DiamondManager.value);
+		Assert.Equal(12, DiamondManager.value);
 	}
 
 	[Fact]
@@ -104,15 +103,17 @@ public class AdsTests : SceneTest
 		watch.SendMessage("Watch");
 		Assert.Equal(1, Count("SendMessage Won"));
 		Assert.Equal(0, Count("PLAYER: Respawned"));
+		// While a video plays no other is in stock: the player respawns with no message.
 		scene.player.transform.position = new Vector3(9, 9, 9);
+		Heyzap.Incentivized.OnShow += t => watch.SendMessage("Watch");
 		watch.SendMessage("Watch");
 		Assert.Equal(1, Count("PLAYER: Respawned"));
 		Assert.Equal(new Vector3(0.5f, 1, 0.5f), scene.player.transform.position);
-		Heyzap.Incentivized.Fetch();
+		Assert.Equal(2, Count("SendMessage Won"));
 		HZIncentivizedAd.viewerSkips = true;
 		watch.SendMessage("Watch");
 		Assert.Equal(1, Count("SendMessage Lost"));
-		Assert.Equal(1, Count("SendMessage Won"));
+		Assert.Equal(2, Count("SendMessage Won"));
 	}
 
 	[Fact]

@@ -60,6 +60,17 @@ public class SkillsTests : SceneTest
 	}
 
 	[Fact]
+	public void LevelUpsEarnWhatCalculateSkillPointsCounts()
+	{
+		Start();
+		stats.skillPoints = 2;
+		scene.player.GetComponent<Experience>().AddjustCurrentExperience(1200);
+		// Levels 1 to 10 earn a point each, 11 and 12 two each.
+		Assert.Equal(19, stats.CalculateSkillPoints());
+		Assert.Equal(2 + 14, stats.skillPoints);
+	}
+
+	[Fact]
 	public void LevelUpsSpendAPointUpToTheirCaps()
 	{
 		foreach (var r in Rows.Skip(3))

@@ -22,11 +22,8 @@ public class StationTests : SceneTest
 	public void StationsLoadFromWorldAndNotifyWhenDue()
 	{
 		Build(0);
-		var world = scene.terrain.world;
 		var saved = Data();
 		saved.furnace.Add(new Vector3i(9, 0, 9));
-		saved.cauldron = new List<Vector3i> { new Vector3i(1, 0, 1) };
-		world.SetData("Cauldron (1, 0, 1)", DateTime.Now.AddSeconds(60));
 		// Entries left from an earlier load go when their craft has ended or is missing.
 		MasterDatabase.anvilLocation[new Vector3i(6, 0, 2)] = null;
 		MasterDatabase.furnaceLocation[new Vector3i(9, 0, 9)] = null;
@@ -41,12 +38,12 @@ public class StationTests : SceneTest
 		Assert.Equal("(4, 0, 2)", Saved(MasterDatabase.furnaceLocation.Keys));
 		var due = MasterDatabase.furnaceLocation.Single().Value;
 		Assert.InRange(due.time, start + 29, start + 31.1f);
-		Assert.Equal("(1, 0, 1)", Saved(MasterDatabase.cauldronLocation.Keys));
+		Assert.Equal("(2, 0, 4)", Saved(MasterDatabase.cauldronLocation.Keys));
 		Assert.Equal("Cauldron is ready", MasterDatabase.cauldronLocation.Single().Value.text);
-		Assert.Empty(MasterDatabase.anvilLocation);
+		Assert.Equal("(8, 0, 2)", Saved(MasterDatabase.anvilLocation.Keys));
 		Assert.Equal("(4, 0, 2)", Saved(Data().furnace));
-		Assert.Equal("(1, 0, 1)", Saved(Data().cauldron));
-		Assert.Equal("", Saved(Data().anvil));
+		Assert.Equal("(2, 0, 4)", Saved(Data().cauldron));
+		Assert.Equal("(8, 0, 2)", Saved(Data().anvil));
 
 		var label = Find("Notify").GetComponent<Notify>().label;
 		Wait(due.time - Time.time - 0.3f);
@@ -58,11 +55,11 @@ public class StationTests : SceneTest
 		var second = new Notify.DelayedMessage("Repaired", Time.time);
 		scene.master.AddAnvil(new Vector3i(6, 0, 2), new Notify.DelayedMessage("Old", Time.time));
 		scene.master.AddAnvil(new Vector3i(6, 0, 2), second);
-		Assert.Same(second, MasterDatabase.anvilLocation.Single().Value);
-		Assert.Equal("(6, 0, 2)", Saved(Data().anvil));
+		Assert.Same(second, MasterDatabase.anvilLocation[new Vector3i(6, 0, 2)]);
+		Assert.Equal("(8, 0, 2) (6, 0, 2)", Saved(Data().anvil));
 		scene.master.RemoveAnvil(new Vector3i(6, 0, 2));
-		Assert.Empty(MasterDatabase.anvilLocation);
-		Assert.Equal("", Saved(Data().anvil));
+		Assert.Equal("(8, 0, 2)", Saved(MasterDatabase.anvilLocation.Keys));
+		Assert.Equal("(8, 0, 2)", Saved(Data().anvil));
 		Assert.Equal("(4, 0, 2)", Saved(Data().furnace));
 		// A replaced or removed station's message is not shown.
 		Wait(0.05f);
