@@ -90,7 +90,7 @@ public static class Program
 		return ((GameObject[]) Resources.FindObjectsOfTypeAll(typeof(GameObject))).Where(go => go.activeInHierarchy);
 	}
 
-	static GameObject Find(string name)
+	internal static GameObject Find(string name)
 	{
 		int index = 1;
 		int hash = name.LastIndexOf('#');

@@ -42,7 +42,7 @@ public abstract class SceneTest : IDisposable
 
 	protected GameObject Find(string name)
 	{
-		return ((GameObject[]) Resources.FindObjectsOfTypeAll(typeof(GameObject))).FirstOrDefault(go => go.name == name && go.activeInHierarchy);
+		return Program.Find(name);
 	}
 
 	protected int Count(string text)
