@@ -299,7 +299,7 @@ public class StatsCollector : MonoBehaviour {
 
 		// Dig speed is a time multiplier that goes down from 1. It is shown as (1 - value) * 10,
 		// so a base of 0.85 displays as +1.5.
-		float digSpeedToDisplay = (digSpeed.baseMaxValue - 1f) * -10;
+		float digSpeedToDisplay = (1f - digSpeed.baseMaxValue) * 10;
 		digSpeedStats.text = T.UI("Dig speed:");
 		// The 0.01 tolerance matches the 0.01 step in DigSpeedLevelUp, so a value within one step
 		// of the floor counts as maxed.

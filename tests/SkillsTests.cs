@@ -154,6 +154,7 @@ public class SkillsTests : SceneTest
 		Assert.StartsWith("Player Health: [00FF00]110[-]", Text("HealthStats"));
 		stats.ResetSkillsPurchase();
 		Assert.Equal(22, stats.skillPoints);
+		Assert.Equal("Dig speed: [00FF00]+0.0[-]", Text("DigStats"));
 		for (int i = 0; i < Rows.Length; i++)
 		{
 			Assert.Equal(start[i], stats[Rows[i].id].baseMaxValue);
