@@ -94,14 +94,15 @@ public class Helper
         Color qColor = Color.white;
         if ( colors != null )
         {
-            // An unknown name leaves qColor at default(Color), which is transparent black, not
-            // white as the warning says.
-            if ( !colors.TryGetValue( color, out qColor ) ) Debug.LogWarning( "HELPER: Invalid Color " + color + "; defaulting to white" );
+            if ( !colors.TryGetValue( color, out qColor ) )
+            {
+                Debug.LogWarning( "HELPER: Invalid Color " + color + "; defaulting to white" );
+                qColor = Color.white;
+            }
             return qColor;
         }
 
-        // The table is built on the first call, and that first call returns without logging any
-        // warning for an unknown name.
+        // The table is built on the first call, which then looks the name up like any other call.
         colors = new Dictionary<string, Color>();
         colors[ "black" ] = Color.black;
         colors[ "blue" ] = Color.blue;
@@ -114,9 +115,7 @@ public class Helper
         colors[ "red" ] = Color.red;
         colors[ "white" ] = Color.white;
         colors[ "yellow" ] = Color.yellow;
-        // A failed lookup here also yields default(Color), not Color.white.
-        colors.TryGetValue( color, out qColor );
-        return qColor;
+        return ParseColor( color );
     }
     #endregion
 
@@ -397,9 +396,8 @@ public class Helper
     public static string ReplaceAfter( string text, string replace )
     {
         int index = text.IndexOf( replace );
-        // A match at index 0 returns the whole text rather than an empty string, and text with no
-        // match is returned unchanged.
-        if ( index > 0 ) return text.Substring( 0, index );
+        // Text with no match is returned unchanged.
+        if ( index >= 0 ) return text.Substring( 0, index );
         else return text;
     }
 

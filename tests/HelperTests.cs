@@ -16,9 +16,11 @@ public class HelperTests
 		Assert.Equal(WorldMode.Mode_Creative, Helper.ParseEnum<WorldMode>("mode_CREATIVE"));
 		Assert.Throws<ArgumentException>(() => Helper.ParseEnum<WorldMode>("Flying"));
 		Assert.Throws<ArgumentNullException>(() => Helper.ParseEnum<WorldMode>(null));
+		// The first call builds the table; an unknown name gives white then and after.
+		Assert.Equal(Color.white, Helper.ParseColor("pink"));
 		Assert.Equal(Color.red, Helper.ParseColor("red"));
 		Assert.Equal(Color.gray, Helper.ParseColor("grey"));
-		Assert.Equal(default(Color), Helper.ParseColor("pink"));
+		Assert.Equal(Color.white, Helper.ParseColor("pink"));
 	}
 
 	[Fact]
@@ -44,7 +46,7 @@ public class HelperTests
 		Assert.Equal("ab c", Helper.TrimText("\r\n\t ab c \n"));
 		Assert.Equal("", Helper.TrimText(null));
 		Assert.Equal("key", Helper.ReplaceAfter("key=value=x", "="));
-		Assert.Equal("=x", Helper.ReplaceAfter("=x", "="));
+		Assert.Equal("", Helper.ReplaceAfter("=x", "="));
 		Assert.Equal("abc", Helper.ReplaceAfter("abc", "="));
 	}
 
