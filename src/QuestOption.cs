@@ -70,7 +70,7 @@ public class QuestOption
             // An option with text waits for the button click, so its actions do not run now.
             return true;
         }
-        // Text-less options act immediately only when no window is shown.
+        // Text-less options act immediately, and only while the window is shown.
         return !manager.showWindow;
     }
 

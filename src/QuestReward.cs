@@ -97,7 +97,7 @@ public class QuestRewardItem : QuestReward
         : base(rewardsXml, quest)
     {
         InvBaseItem baseItem = InvDatabase.FindByName(rewardsXml.item);
-        // An unknown item leaves item null, and Verify and Activate dereference it.
+        // An unknown item leaves item null, and Verify and Activate skip the reward.
         if (baseItem == null)
         {
             Debug.LogWarning("QUEST REWARD: Invalid item " + rewardsXml.item + " in quest " + quest.title);
@@ -109,6 +109,8 @@ public class QuestRewardItem : QuestReward
 
     public override bool Verify()
     {
+        if (item == null)
+            return true;
         // Diamonds bypass the inventory capacity check because Activate awards them through
         // DiamondManager.
         if (item.name == "Diamond")
@@ -133,6 +135,8 @@ public class QuestRewardItem : QuestReward
 
     public override void Activate()
     {
+        if (item == null)
+            return;
         if (item.name == "Diamond")
             DiamondManager.Award(item.count);
         else
@@ -148,7 +152,7 @@ public class QuestRewardRecipe : QuestReward
         : base(rewardXml, quest)
     {
         CraftingOutputSlot craft = QuestManager.FindCraft(rewardXml.type);
-        // If the recipe is not found, recipe stays null and Activate will dereference it.
+        // If the recipe is not found, recipe stays null and Activate skips the reward.
         recipe = craft.recipeManager.search(rewardXml.recipe, false);
         if (recipe == null)
             Debug.LogWarning("REWARD: Invalid recipe " + rewardXml.recipe + " in " + rewardXml.type);
@@ -156,6 +160,8 @@ public class QuestRewardRecipe : QuestReward
 
     public override void Activate()
     {
+        if (recipe == null)
+            return;
         recipe.Unlock();
         Debug.Log("REWARD: Recipe " + recipe.name);
     }

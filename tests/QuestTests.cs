@@ -227,7 +227,9 @@ public class QuestTests : SceneTest
 			Xml("Hub", "<step id='#start'><option text='Next' to='#close'><start quest='Next'/></option>"
 				+ "<option text='Over' to='#close'><start quest='Over'/></option></step>"),
 			Xml("Auto", "<step id='#start'><option auto='b' start='1' end='1'/></step><step id='b'/>"),
-			Xml("Fail", "<step id='#start'><option fail='full' check='0.5'><reward item='Torch' count='1'/></option></step><step id='full'/>"));
+			Xml("Fail", "<step id='#start'><option fail='full' check='0.5'><reward item='Torch' count='1'/></option></step><step id='full'/>"),
+			Xml("Unknown", "<step id='#start'><option text='Take' to='#end'><reward exp='100'/><reward item='Nothing'/>"
+				+ "<reward recipe='Nothing' type='Furnace'/></option></step>"));
 		// Auto: one second's start delay and one of end delay.
 		Wait(1.5f);
 		Assert.Equal("#start", Get("Auto").StepID);
@@ -242,6 +244,11 @@ public class QuestTests : SceneTest
 		Click("Option1");
 		Assert.Equal(700, scene.player.GetComponent<Experience>().exp);
 		Assert.Equal(5, DiamondManager.value);
+		// Rewards that name an unknown item or recipe are skipped, and the option still goes on.
+		Show("Unknown");
+		Click("Option1");
+		Assert.Equal(800, scene.player.GetComponent<Experience>().exp);
+		Assert.Equal("#end", Get("Unknown").StepID);
 		Show("Hub");
 		Click("Option1");
 		Assert.Equal("n", Text("QuestText"));
