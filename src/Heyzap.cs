@@ -231,8 +231,8 @@ public class Heyzap : MonoBehaviour {
             // the next failure begins a fresh cycle.
             if ( attempts < maxAttempts ) {
                 attempts++;
-                // Retries go through Show, so the 300 second gap can block them; lastPlayed was
-                // just set, so they usually do nothing.
+                // The failed show's time is cleared, so the 300 second gap does not block the retry.
+                lastPlayed = 0;
                 Show( adTag );
             }
             else attempts = 0;

@@ -37,8 +37,9 @@ public class TicketTool : MonoBehaviour {
 	
 	private void UseButton() {
 		Debug.Log("TICKET: Requesting video ad");
-        // The ticket is used up before checking that an ad is available. If none is, the ticket is
-        // lost with no reward.
+        // The ticket is used up only when an ad is available to play.
+        if(!Heyzap.Incentivized.IsAvailable("default"))
+            return;
         inventoryCollector.Consume();
         Analytics.LogEvent("Ticket Used");
         PlayVideo();

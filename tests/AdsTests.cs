@@ -40,16 +40,17 @@ public class AdsTests : SceneTest
 		Assert.Equal(0, Count("HEYZAP SDK: show Pause"));
 		hz.SendMessage("OnApplicationPause", false);
 		hz.SendMessage("OnApplicationPause", false);
-		// The one show fails (the tag was never fetched); its retry falls inside the 300 seconds.
-		Assert.Equal(1, Count("HEYZAP SDK: show Pause"));
-		Assert.Equal(1, Count("INTERSTITIAL: Callback state 'failed' with tag 'Pause'"));
+		// The show fails (the tag was never fetched) and is retried three times; the second resume
+		// falls inside the 300 seconds.
+		Assert.Equal(4, Count("HEYZAP SDK: show Pause"));
+		Assert.Equal(4, Count("INTERSTITIAL: Callback state 'failed' with tag 'Pause'"));
 		Wait(301);
 		IfPremium.enabled = true;
 		hz.SendMessage("OnApplicationPause", false);
-		Assert.Equal(1, Count("HEYZAP SDK: show Pause"));
+		Assert.Equal(4, Count("HEYZAP SDK: show Pause"));
 		IfPremium.enabled = false;
 		hz.SendMessage("OnApplicationPause", false);
-		Assert.Equal(2, Count("HEYZAP SDK: show Pause"));
+		Assert.Equal(8, Count("HEYZAP SDK: show Pause"));
 	}
 
 	[Fact]
@@ -86,6 +87,11 @@ public class AdsTests : SceneTest
 		tool.SendMessage("UseButton");
 		Assert.Equal(1, Count("FLURRY: Canceled Rewarded Video Offer"));
 		Assert.Equal(12, DiamondManager.value);
+		// While a video plays no other is in stock: that use keeps its ticket.
+		scene.collector.Collect("Ticket", 0, 2);
+		Heyzap.Incentivized.OnShow += t => tool.SendMessage("UseButton");
+		tool.SendMessage("UseButton");
+		Assert.Equal(1, scene.collector.items[0].count);
 		scene.ticketTool.enabled = false;
 		Assert.False(button.activeSelf);
 		HZIncentivizedAd.viewerSkips = false;
