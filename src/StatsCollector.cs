@@ -89,7 +89,7 @@ public class StatsCollector : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Copies a value saved under an old per-stat key into the attribute's base max. The default of
+	/// Moves a value saved under an old per-stat key into the attribute's base max. The default of
 	/// -1 marks a missing key, so only stored values of zero or more are applied.
 	/// </summary>
 	private void FixObsolete(InvStat.Identifier id, string key)
@@ -99,12 +99,14 @@ public class StatsCollector : MonoBehaviour {
 		{
 			var attr = attributes[id];
 			attr.baseMaxValue = val;
+			attr.Save();
+			CharPrefs.Current().DeleteKey(key);
 		}			
 	}
 	
 	/// <summary>
-	/// The legacy keys are applied before the skill points load. Each level-up deletes its own
-	/// legacy key, so after that the stored attribute value wins.
+	/// The legacy keys are applied before the skill points load. Each is moved into the stored
+	/// attribute value, so it applies once and a later reset or level-up wins.
 	/// </summary>
 	public void Start() 
 	{

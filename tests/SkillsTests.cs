@@ -57,6 +57,11 @@ public class SkillsTests : SceneTest
 		Assert.Equal("7", Text("SkillPoints"));
 		Assert.Equal("10", Text("SkillPointPrice"));
 		Assert.Equal(5, stats.skillPointResetCost.Value);
+		// The legacy keys apply once: after a reset, the next start keeps the reset values.
+		stats.ResetSkillsPurchase();
+		stats.Start();
+		for (int i = 3; i < 11; i++)
+			Assert.Equal(0, stats[Rows[i].id].baseMaxValue);
 	}
 
 	[Fact]
