@@ -127,8 +127,7 @@ public class Heyzap : MonoBehaviour {
                 if (eventLookup.TryGetValue(adState, out event_action))
                 {
                     Debug.Log( String.Format( Heyzap.logState, "INTERSTITIAL", adState, adTag ) );
-                    // Events are invoked with the ad tag and not the state name, even though the
-                    // lambdas name that parameter adState.
+                    // Events are invoked with the ad tag, not the state name.
                     event_action( adTag );
                 }
                 else Debug.LogWarning( String.Format( Heyzap.logError, "INTERSTITIAL", adState, adTag ) );
@@ -171,37 +170,37 @@ public class Heyzap : MonoBehaviour {
             HZInterstitialAd.setDisplayListener( listener );
             // This is fetched under the "Startup" tag, while Show defaults to "default".
             HZInterstitialAd.fetch( "Startup" );
-            eventLookup[ "show" ] = (adState) =>
+            eventLookup[ "show" ] = (adTag) =>
             {
-                if ( OnShow != null ) OnShow( adState );
+                if ( OnShow != null ) OnShow( adTag );
             };
-            eventLookup[ "hide" ] = (adState) =>
+            eventLookup[ "hide" ] = (adTag) =>
             {
-                if ( OnHide != null ) OnHide( adState );
+                if ( OnHide != null ) OnHide( adTag );
             };
-            eventLookup[ "click" ] = (adState) =>
+            eventLookup[ "click" ] = (adTag) =>
             {
-                if ( OnClick != null ) OnClick( adState );
+                if ( OnClick != null ) OnClick( adTag );
             };
-            eventLookup[ "failed" ] = (adState) =>
+            eventLookup[ "failed" ] = (adTag) =>
             {
-                if ( OnFailed != null ) OnFailed( adState );
+                if ( OnFailed != null ) OnFailed( adTag );
             };
-            eventLookup[ "available" ] = (adState) =>
+            eventLookup[ "available" ] = (adTag) =>
             {
-                if ( OnAvailable != null ) OnAvailable( adState );
+                if ( OnAvailable != null ) OnAvailable( adTag );
             };
-            eventLookup[ "fetched_failed" ] = (adState) =>
+            eventLookup[ "fetched_failed" ] = (adTag) =>
             {
-                if ( OnFetchedFailed != null ) OnFetchedFailed( adState );
+                if ( OnFetchedFailed != null ) OnFetchedFailed( adTag );
             };
-            eventLookup[ "audio_starting" ] = (adState) =>
+            eventLookup[ "audio_starting" ] = (adTag) =>
             {
-                if ( OnAudioStarting != null ) OnAudioStarting( adState );
+                if ( OnAudioStarting != null ) OnAudioStarting( adTag );
             };
-            eventLookup[ "audio_finished" ] = (adState) =>
+            eventLookup[ "audio_finished" ] = (adTag) =>
             {
-                if ( OnAudioFinished != null ) OnAudioFinished( adState );
+                if ( OnAudioFinished != null ) OnAudioFinished( adTag );
             };
 
             // attach proper components to the display methods
@@ -344,37 +343,37 @@ public class Heyzap : MonoBehaviour {
             // The prefetch is for "default" only; other tags need Fetch called before IsAvailable
             // can return true.
             HZIncentivizedAd.fetch( "default" );
-            eventLookup[ "show" ] = (adState) =>
+            eventLookup[ "show" ] = (adTag) =>
             {
-                if ( OnShow != null ) OnShow( adState );
+                if ( OnShow != null ) OnShow( adTag );
             };
-            eventLookup[ "hide" ] = (adState) =>
+            eventLookup[ "hide" ] = (adTag) =>
             {
-                if ( OnHide != null ) OnHide( adState );
+                if ( OnHide != null ) OnHide( adTag );
             };
-            eventLookup[ "click" ] = (adState) =>
+            eventLookup[ "click" ] = (adTag) =>
             {
-                if ( OnClick != null ) OnClick( adState );
+                if ( OnClick != null ) OnClick( adTag );
             };
-            eventLookup[ "failed" ] = (adState) =>
+            eventLookup[ "failed" ] = (adTag) =>
             {
-                if ( OnFailed != null ) OnFailed( adState );
+                if ( OnFailed != null ) OnFailed( adTag );
             };
-            eventLookup[ "available" ] = (adState) =>
+            eventLookup[ "available" ] = (adTag) =>
             {
-                if ( OnAvailable != null ) OnAvailable( adState );
+                if ( OnAvailable != null ) OnAvailable( adTag );
             };
-            eventLookup[ "fetched_failed" ] = (adState) =>
+            eventLookup[ "fetched_failed" ] = (adTag) =>
             {
-                if ( OnFetchedFailed != null ) OnFetchedFailed( adState );
+                if ( OnFetchedFailed != null ) OnFetchedFailed( adTag );
             };
-            eventLookup[ "incentivized_result_complete" ] = (adState) =>
+            eventLookup[ "incentivized_result_complete" ] = (adTag) =>
             {
-                if ( OnComplete != null ) OnComplete( adState );
+                if ( OnComplete != null ) OnComplete( adTag );
             };
-            eventLookup[ "incentivized_result_incomplete" ] = (adState) =>
+            eventLookup[ "incentivized_result_incomplete" ] = (adTag) =>
             {
-                if ( OnIncomplete != null ) OnIncomplete( adState );
+                if ( OnIncomplete != null ) OnIncomplete( adTag );
             };
 
             // attach proper components to the display methods
@@ -525,37 +524,37 @@ public class Heyzap : MonoBehaviour {
             HZVideoAd.setDisplayListener( listener );
             // Only the "default" tag is prefetched here.
             HZVideoAd.fetch( "default" );
-            eventLookup[ "show" ] = (adState) =>
+            eventLookup[ "show" ] = (adTag) =>
             {
-                if ( OnShow != null ) OnShow( adState );
+                if ( OnShow != null ) OnShow( adTag );
             };
-            eventLookup[ "hide" ] = (adState) =>
+            eventLookup[ "hide" ] = (adTag) =>
             {
-                if ( OnHide != null ) OnHide( adState );
+                if ( OnHide != null ) OnHide( adTag );
             };
-            eventLookup[ "click" ] = (adState) =>
+            eventLookup[ "click" ] = (adTag) =>
             {
-                if ( OnClick != null ) OnClick( adState );
+                if ( OnClick != null ) OnClick( adTag );
             };
-            eventLookup[ "failed" ] = (adState) =>
+            eventLookup[ "failed" ] = (adTag) =>
             {
-                if ( OnFailed != null ) OnFailed( adState );
+                if ( OnFailed != null ) OnFailed( adTag );
             };
-            eventLookup[ "available" ] = (adState) =>
+            eventLookup[ "available" ] = (adTag) =>
             {
-                if ( OnAvailable != null ) OnAvailable( adState );
+                if ( OnAvailable != null ) OnAvailable( adTag );
             };
-            eventLookup[ "fetched_failed" ] = (adState) =>
+            eventLookup[ "fetched_failed" ] = (adTag) =>
             {
-                if ( OnFetchedFailed != null ) OnFetchedFailed( adState );
+                if ( OnFetchedFailed != null ) OnFetchedFailed( adTag );
             };
-            eventLookup[ "audio_starting" ] = (adState) =>
+            eventLookup[ "audio_starting" ] = (adTag) =>
             {
-                if ( OnAudioStarting != null ) OnAudioStarting( adState );
+                if ( OnAudioStarting != null ) OnAudioStarting( adTag );
             };
-            eventLookup[ "audio_finished" ] = (adState) =>
+            eventLookup[ "audio_finished" ] = (adTag) =>
             {
-                if ( OnAudioFinished != null ) OnAudioFinished( adState );
+                if ( OnAudioFinished != null ) OnAudioFinished( adTag );
             };
 
             // attach proper components to the display methods
