@@ -171,6 +171,6 @@ public class MasterDatabase : MonoBehaviour {
     {
         Debug.Log("Mob killed: " + (MOBTypes)mobID);
         if (OnKilledEvent != null)
-            OnKilledEvent((byte)mobID);
+            OnKilledEvent(mobID);
     }
 }

@@ -20,10 +20,9 @@ public class Quest
         Debug.Log("QUEST: Loading " + questXml.title);
         QuestManager manager = QuestManager.instance;
 
-        string qStep = null;
         // The saved value is the current step id, "#end" for finished quests, or empty for never
         // started.
-        qStep = CharPrefs.Current().GetString("Quest: " + questXml.title);
+        string qStep = CharPrefs.Current().GetString("Quest: " + questXml.title);
         // Finished quests skip loading definitions; only a "#end" step is created so IsComplete
         // reports true.
         if (qStep != "#end")

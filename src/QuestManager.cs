@@ -253,7 +253,7 @@ public class QuestManager : MonoBehaviour {
 	void SpawnWizard(Vector3 pos)
 	{
 		// Casting truncates toward zero, so -2.7 becomes -2, not -3.
-		mobManager.ForceSpawn(new Vector3i((int) pos.x, (int) pos.y, (int) pos.z), Blocksters.Terrain.chunk.MOBTypes.quest_wizard, 10, SetWizard, Quaternion.Euler(new Vector3(0,0,0)));
+		mobManager.ForceSpawn(new Vector3i((int) pos.x, (int) pos.y, (int) pos.z), Blocksters.Terrain.chunk.MOBTypes.quest_wizard, 10, SetWizard, Quaternion.Euler(Vector3.zero));
 	}
 	
 	void SetWizard(GameObject monster)

@@ -32,7 +32,7 @@ public class QuestSpawnMobs : QuestOptionNode
 {
     private bool spawn;
 
-    public QuestSpawnMobs(QuestXml.SpawnMobs clearXml) : base(clearXml) { spawn = clearXml.value; }
+    public QuestSpawnMobs(QuestXml.SpawnMobs spawnMobsXml) : base(spawnMobsXml) { spawn = spawnMobsXml.value; }
 
     public override void Activate()
     {

@@ -76,13 +76,13 @@ public class XMLNode : Hashtable
             // with the shortfall logged.
             if (i != nodes.Length - 1)
             {
-                string dt = string.Empty;
+                string reached = string.Empty;
                 for (int j = 0; j <= i; j++)
                 {
-                    dt += ">" + nodes[j];
+                    reached += ">" + nodes[j];
                 }
 
-                Debug.Log("xml path search truncated. Wanted: " + path + " got: " + dt);
+                Debug.Log("xml path search truncated. Wanted: " + path + " got: " + reached);
             }
 
             // On the final segment a null result makes GetNode return null and GetValue return
